@@ -1,6 +1,6 @@
 using System;
 using System.Drawing;
-using ExperimentHarness;
+using Experiment_Harness;
 using Sharp3D.Math.Core;
 using Sharp3D.Math.Geometry2D;
 using System.Drawing.Imaging;

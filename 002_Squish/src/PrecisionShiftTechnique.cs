@@ -2,7 +2,6 @@ using System;
 using System.Drawing.Imaging;
 using System.Drawing;
 using Sharp3D.Math.Core;
-using ExperimentHarness.Cameras;
 
 namespace Squish
 {

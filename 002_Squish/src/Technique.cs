@@ -24,7 +24,7 @@ namespace Squish {
         [System.Xml.Serialization.XmlIgnore]
         public LogDetailsCallback mLogDetailsCallback;
 
-        protected Cursor mCursor = new Cursor();
+        protected ELVIVIA.Cursor mCursor = new ELVIVIA.Cursor();
         protected float mCDGain = 1.0f;
         protected Vector2F mCursorOffset = new Vector2F(0.0f, 0.0f);
 
