@@ -181,20 +181,20 @@ namespace ELVIVIA
             ColoredTarget t;
             switch( direction )
             {
-                case "N":
+                case "S":
                     location.Y += layoutBox.Y - layoutSpace.Y;
                     break;
-                case "S":
-                    break;
-                case "W":
-                    location.X += layoutBox.X - layoutSpace.X;
+                case "N":
                     break;
                 case "E":
-                    break;
-                case "NW":
                     location.X += layoutBox.X - layoutSpace.X;
                     break;
+                case "W":
+                    break;
                 case "NE":
+                    location.X += layoutBox.X - layoutSpace.X;
+                    break;
+                case "NW":
                     break;
                 case "SW":
                     location.Y += layoutBox.Y - layoutSpace.Y;
