@@ -182,10 +182,10 @@ namespace Experiment_Harness
 			label.Text = "Trials file:";
 			label.SetBounds(5, 5, 220, 16);
 			TextBox file = new TextBox();
-			file.SetBounds(5, 24, 190, 20);
+			file.SetBounds(5, 26, 150, 20);
 			Button browse = new Button();
-			browse.Text = "...";
-			browse.SetBounds(200, 24, 25, 20);
+			browse.Text = "Browse...";
+			browse.SetBounds(160, 24, 65, 24);
 			browse.Click += delegate
 			{
 				OpenFileDialog open = new OpenFileDialog();

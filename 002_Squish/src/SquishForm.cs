@@ -836,6 +836,9 @@ namespace Squish
 			#endregion
 
 			// Set up the target configuration and starting button
+			// (the start button is reused, so it is taken out before Create disposes the old targets)
+			if (mStartButton != null)
+				mTechnique.Targets.Remove(mStartButton);
 			mTechnique.Targets.Create(size, VecDistTask, direction);
 			mTargetConfig = mTechnique.Targets;
 

@@ -41,6 +41,7 @@ namespace Squish.Tests
 
 				for (int trial = 0; trial < 4; trial++)
 				{
+					app.Render();
 					var start = app.Target("start").CenterF;
 					app.Tap((int)start.X, (int)start.Y);
 					var target = app.Target("T").CenterF;
