@@ -34,7 +34,7 @@ namespace Squish.Tests
 			ExperimentForm.Log = null;
 			Answering(() => Form = new SquishForm());
 			Settings = SquishForm.Settings;
-			IntPtr handle = Form.Handle;
+			Form.Show();
 		}
 
 		public void Dispose()
