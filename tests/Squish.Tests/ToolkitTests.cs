@@ -1,0 +1,186 @@
+using System.Collections;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Xml;
+using ELVIVIA;
+using Sharp3D.Math.Core;
+using Xunit;
+
+namespace Squish.Tests
+{
+	public class ToolkitTests
+	{
+		[Fact]
+		public void SvgPathGivesItsPoints()
+		{
+			ArrayList points = SVG.ParsePathData("M10 20 l5 5 H40 v-10 m-5 0 L1.5 2 V8 h2 Z");
+			Assert.Equal(new[] { "10,20", "15,25", "40,25", "40,15", "35,15", "1.5,2", "1.5,8", "3.5,8" },
+				points.Cast<Vector2D>().Select(p => p.X + "," + p.Y));
+		}
+
+		[Fact]
+		public void GeometryDistances()
+		{
+			RectangleF box = new RectangleF(10, 10, 10, 10);
+			Vector2F closest;
+			Assert.Equal(5, Geometry.Distance(new Vector2F(25, 15), box, out closest), 3);
+			Assert.Equal(new Vector2F(20, 15), closest);
+			Assert.Equal((float)System.Math.Sqrt(50), Geometry.Distance(new Vector2F(5, 5), box, out closest), 3);
+			Assert.Equal(new Vector2F(10, 10), closest);
+
+			Assert.Equal((float)System.Math.Sqrt(50), Geometry.DistanceToPoint(new Vector2F(0, 0), new Vector2F(10, 0), new Vector2F(15, 5), out closest), 3);
+			Assert.Equal(new Vector2F(10, 0), closest);
+
+			Vector2F p1, p2;
+			float overlap;
+			Assert.Equal(10, Geometry.Distance(new RectangleF(0, 0, 10, 10), new RectangleF(20, 0, 10, 10), out p1, out p2, out overlap), 3);
+			Assert.Equal(0, overlap);
+			Assert.Equal(0, Geometry.Distance(new RectangleF(0, 0, 10, 10), new RectangleF(5, 5, 10, 20), out p1, out p2, out overlap), 3);
+			Assert.Equal(0.25f, overlap, 3);
+		}
+
+		[Fact]
+		public void CircleRectangleIntersect()
+		{
+			Rectangle box = new Rectangle(3, 3, 10, 10);
+			Assert.True(Geometry.CircleRectangleIntersect(new Vector2F(0, 0), 5, box)); // corner inside the circle
+			Assert.False(Geometry.CircleRectangleIntersect(new Vector2F(0, 0), 4, box));
+			Assert.True(Geometry.CircleRectangleIntersect(new Vector2F(8, 0), 4, box)); // an edge crosses it
+			Assert.True(Geometry.CircleRectangleIntersect(new Vector2F(8, 8), 1, box)); // inside the box
+			Assert.False(Geometry.CircleRectangleIntersect(new Vector2F(30, 8), 4, box));
+		}
+
+		[Fact]
+		public void GenerateTrialsSquaresParamsAndShuffles()
+		{
+			foreach (int[,] square in new[] { GenerateTrials.LatinSquare1, GenerateTrials.LatinSquare2, GenerateTrials.LatinSquare3, GenerateTrials.LatinSquare4 })
+			{
+				int n = square.GetLength(0);
+				for (int i = 0; i < n; i++)
+				{
+					Assert.Equal(n, Enumerable.Range(0, n).Select(j => square[i, j]).Distinct().Count());
+					Assert.Equal(n, Enumerable.Range(0, n).Select(j => square[j, i]).Distinct().Count());
+				}
+			}
+
+			StringWriter text = new StringWriter();
+			XmlTextWriter writer = new XmlTextWriter(text);
+			writer.WriteStartElement("Trial");
+			GenerateTrials.WriteParam(writer, "Size", GenerateTrials.ToString(new Size(48, 24)));
+			GenerateTrials.WriteParam(writer, "TargetSizeNum", 3);
+			GenerateTrials.WriteParam(writer, "Start", GenerateTrials.ToString(new Point(1, 2)) + ";" + GenerateTrials.ToString(new Vector2D(3, 4)));
+			writer.WriteEndElement();
+			Assert.Equal("<Trial><Size param=\"48,24\" /><TargetSizeNum param=\"3\" /><Start param=\"1,2;3,4\" /></Trial>", text.ToString());
+
+			int[] order = Enumerable.Range(0, 20).ToArray();
+			GenerateTrials.Shuffle(order);
+			Assert.NotEqual(Enumerable.Range(0, 20), order);
+			Assert.Equal(Enumerable.Range(0, 20), order.OrderBy(i => i));
+			ArrayList list = new ArrayList(Enumerable.Range(0, 20).ToArray());
+			GenerateTrials.Shuffle(list);
+			Assert.Equal(Enumerable.Range(0, 20), list.Cast<int>().OrderBy(i => i));
+		}
+
+		[Fact]
+		public void XmlReaderLoadsAFileOrGivesNull()
+		{
+			string path = Path.GetTempFileName();
+			File.WriteAllText(path, "<Trials><Entry><A param=\"1\"/></Entry></Trials>");
+			XmlDocument doc = new MyXMLReader().GetXMLDoc(path);
+			Assert.Equal("1", doc.SelectSingleNode("/Trials/Entry/A/@param").Value);
+			File.WriteAllText(path, "<Trials>");
+			Assert.Null(new MyXMLReader().GetXMLDoc(path));
+			Assert.Null(new MyXMLReader().GetXMLDoc(path + ".missing"));
+		}
+
+		// The target and its start button, opposite the direction of movement, both on screen.
+		[Fact]
+		public void CreateKeepsTheTargetAndItsStartOnScreen()
+		{
+			TargetCollection targets = new TargetCollection();
+			Vector2F[] directions = { new Vector2F(0, -1), new Vector2F(0, 1), new Vector2F(1, 0), new Vector2F(-1, 0),
+				new Vector2F(-1, -1), new Vector2F(1, -1), new Vector2F(-1, 1), new Vector2F(1, 1) };
+			string[] names = { "N", "S", "E", "W", "NW", "NE", "SW", "SE" };
+			for (int i = 0; i < names.Length; i++)
+			{
+				Vector2F distance = directions[i];
+				distance.Normalize();
+				distance *= 120;
+				targets.Create(new Vector2F(12, 12), distance, names[i]);
+				Vector2F target = targets.GetTargetByName("T").CenterF;
+				Vector2F start = target - distance;
+				Assert.InRange(target.X, 32, 240 - 32);
+				Assert.InRange(start.X, 32, 240 - 32);
+				Assert.InRange(target.Y, 32, 320 - 32);
+				Assert.InRange(start.Y, 32, 320 - 32);
+			}
+		}
+
+		[Fact]
+		public void TargetCollectionLayouts()
+		{
+			TargetCollection targets = new TargetCollection();
+			targets.Create1(new Vector2F(20, 20));
+			Assert.Equal("T", targets.Single().Name);
+			Assert.True(new Rectangle(0, 0, 240, 320).Contains(targets.Single().Rectangle));
+
+			targets.Create2(new Vector2D(20, 20));
+			Assert.Equal(9, targets.Count());
+			Assert.True(targets.Count(t => t.Name == "T") <= 1);
+
+			targets.CreateGrid();
+			Assert.Equal(12, targets.Count());
+
+			ColoredTarget[] given = { new ColoredTarget(), new ColoredTarget() };
+			targets.Create(given);
+			Assert.Equal(given, targets.Targets);
+
+			targets.CreateTest("Shift Config/");
+			Assert.Equal(12, targets.Count());
+			Assert.IsType<ImageTarget>(targets.Last());
+
+			targets.Targets = TargetCollection.CreateGrid(new Vector2D(10, 10), new Vector2D(3, 3), new Vector2D(2, 2), new Vector2D(50, 60));
+			Target middle = targets.GetTargetByName("T");
+			Assert.Equal(new Point(62, 72), middle.Location);
+			Assert.Equal("1,1", targets.First().Name);
+			Assert.True(targets.Remove("T"));
+			Assert.Null(targets.GetTargetByName("T"));
+			Assert.True(targets.Remove(targets.GetTargetByName("3,3")));
+			Assert.False(targets.Remove("3,3"));
+			Assert.Equal(7, targets.Count());
+		}
+
+		[Fact]
+		public void FiltersSmoothAndCurve()
+		{
+			LowPassFilter low = new LowPassFilter(1.0);
+			Assert.Equal(0, low.Apply(0.0));
+			Thread.Sleep(20);
+			Assert.InRange(low.Apply(10.0), 0.1, 9.9);
+			low.Clear();
+			Assert.Equal(5, low.Apply(5.0));
+
+			// The dynamic filter follows a fast move more closely than a slow one.
+			LowPassDynamicFilter slow = new LowPassDynamicFilter(1, 40, 10, 100);
+			LowPassDynamicFilter fast = new LowPassDynamicFilter(1, 40, 10, 100);
+			Assert.Equal(0, slow.Apply(0.0));
+			Assert.Equal(0, fast.Apply(0.0));
+			Thread.Sleep(20);
+			double slowPart = slow.Apply(1.0) / 1.0;
+			double fastPart = fast.Apply(100.0) / 100.0;
+			Assert.InRange(slowPart, 0.001, 0.999);
+			Assert.True(fastPart > slowPart);
+			slow.On = false;
+			Assert.Equal(7, slow.Apply(7.0));
+
+			LogisticFunction curve = new LogisticFunction();
+			Assert.Equal(0.5, curve.Compute(0), 6);
+			Assert.Equal(1, curve.Compute(50), 6);
+			curve.N = 4;
+			curve.Tau = 3;
+			Assert.Equal(0.2, curve.Compute(0), 6);
+		}
+	}
+}
