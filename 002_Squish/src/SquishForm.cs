@@ -525,6 +525,12 @@ namespace Squish
         private void OnKeyUp( object sender, KeyEventArgs e )
         {
         }
+
+        // The arrow keys belong to OnKeyDown, not to moving the focus between controls
+        protected override bool ProcessDialogKey(Keys keyData)
+        {
+            return false;
+        }
 		#endregion
 
 		private void toolBar1_ButtonClick(object sender, System.Windows.Forms.ToolBarButtonClickEventArgs e)

@@ -78,10 +78,13 @@ namespace Squish.Tests
 			Answering(() => click.Invoke(bar, new object[] { new ToolBarButtonClickEventArgs(button) }));
 		}
 
+		/// <summary>A key press on the focused control, routed as the message loop routes it.</summary>
 		public void Key(Keys key)
 		{
-			MethodInfo down = typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance);
-			down.Invoke(Form, new object[] { new KeyEventArgs(key) });
+			Control focused = Form.ActiveControl ?? Form;
+			Message down = Message.Create(focused.Handle, 0x100, (IntPtr)key, IntPtr.Zero);
+			if (!focused.PreProcessMessage(ref down))
+				typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(focused, new object[] { down });
 		}
 
 		static MouseEventArgs At(int x, int y)
