@@ -38,6 +38,9 @@ namespace Squish.Tests
 				app.Menu("Mode", "Experiment");
 				Assert.Equal(new[] { "study 1.0", "" }, app.Modals);
 				Assert.IsType<CopyShiftTechnique>(SquishForm.mTechnique);
+				app.Key(Keys.Enter); // out of full screen, where the status bar shows the trial
+				app.Render();
+				Assert.EndsWith(" Shift index B:1 T:1", app.Form.Controls.OfType<StatusBar>().Single().Text);
 
 				for (int trial = 0; trial < 4; trial++)
 				{

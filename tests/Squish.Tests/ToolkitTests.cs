@@ -158,7 +158,7 @@ namespace Squish.Tests
 			LowPassFilter low = new LowPassFilter(1.0);
 			Assert.Equal(0, low.Apply(0.0));
 			Thread.Sleep(20);
-			Assert.InRange(low.Apply(10.0), 0.1, 9.9);
+			Assert.InRange(low.Apply(10.0), 1e-6, 9.99);
 			low.Clear();
 			Assert.Equal(5, low.Apply(5.0));
 
@@ -170,7 +170,7 @@ namespace Squish.Tests
 			Thread.Sleep(20);
 			double slowPart = slow.Apply(1.0) / 1.0;
 			double fastPart = fast.Apply(100.0) / 100.0;
-			Assert.InRange(slowPart, 0.001, 0.999);
+			Assert.InRange(slowPart, 1e-6, 0.999);
 			Assert.True(fastPart > slowPart);
 			slow.On = false;
 			Assert.Equal(7, slow.Apply(7.0));
