@@ -106,6 +106,7 @@ namespace Squish {
 				mCursor.Draw( gpp );
 				// blit pp backbuffer onto screen
 				g.DrawImage( img, (int)mDefaultOffset.X, (int)mDefaultOffset.Y );
+				AddDirtyRectangle( new Rectangle( 0, 0, img.Width, img.Height ) ); // all of the view moved
 				if( SquishForm.Settings.AllowDragging )
 					DrawDragHandle( g );
 			}

@@ -120,6 +120,12 @@ namespace Squish.Tests
 		public Bitmap Render()
 		{
 			SquishForm.RedrawAll();
+			return Paint();
+		}
+
+		/// <summary>A repaint as each frame brings, of what changed only.</summary>
+		public Bitmap Paint()
+		{
 			Bitmap bmp = new Bitmap(240, 320);
 			using (Graphics g = Graphics.FromImage(bmp))
 			{

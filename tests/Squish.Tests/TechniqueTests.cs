@@ -33,12 +33,14 @@ namespace Squish.Tests
 				app.Hold(100);
 				app.Move(upX, upY);
 				app.Hold(100);
-				Bitmap shown = app.Render();
+				app.Render();
+				Bitmap shown = app.Paint();
 				app.Up(upX, upY);
 
 				Assert.Same(small, selected);
 				Assert.Equal(calloutY == 70, App.IsRedOrYellow(shown.GetPixel(120, 70)));
 				Assert.Equal(calloutY == 85, App.IsRedOrYellow(shown.GetPixel(120, 85)));
+				Assert.False(App.IsRedOrYellow(shown.GetPixel(120, 20))); // not shifted twice
 			}
 		}
 	
