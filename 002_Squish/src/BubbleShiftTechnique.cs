@@ -43,6 +43,8 @@ namespace Squish
 				imgAttributes.SetColorKey( tc, tc );				
 				g.DrawImage( mShiftedImage, r, 0, 0, mShiftedImage.Width, mShiftedImage.Height, 
 				            GraphicsUnit.Pixel, imgAttributes ); 
+				AddDirtyRectangle( r );
+				AddDirtyRectangle( mCursor.Rectangle );
 			}
 			if( SquishForm.Settings.AllowDragging )
 				DrawDragHandle( g );

@@ -41,6 +41,8 @@ namespace Squish.Tests
 				Assert.Equal(calloutY == 70, App.IsRedOrYellow(shown.GetPixel(120, 70)));
 				Assert.Equal(calloutY == 85, App.IsRedOrYellow(shown.GetPixel(120, 85)));
 				Assert.False(App.IsRedOrYellow(shown.GetPixel(120, 20))); // not shifted twice
+				Bitmap after = app.Paint();
+				Assert.False(App.IsRedOrYellow(after.GetPixel(120, 70)) || App.IsRedOrYellow(after.GetPixel(120, 85)));
 			}
 		}
 	
