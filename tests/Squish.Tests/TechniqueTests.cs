@@ -45,7 +45,7 @@ namespace Squish.Tests
 				Assert.False(App.IsRedOrYellow(after.GetPixel(120, 70)) || App.IsRedOrYellow(after.GetPixel(120, 85)));
 			}
 		}
-	
+
 		/// <summary>Whether the target at (x,y) shows 50 px higher.</summary>
 		static bool ShiftedView(App app, int x, int y)
 		{
