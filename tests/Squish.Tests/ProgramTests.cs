@@ -22,7 +22,6 @@ namespace Squish.Tests
 				Assert.Equal(12, app.Targets.Count());
 			}
 		}
-	
 		[Fact]
 		public void SettingsDialogEditsTheTechniqueAndTheProgram()
 		{
