@@ -22,6 +22,7 @@ namespace Squish.Tests
 				Assert.Equal(12, app.Targets.Count());
 			}
 		}
+
 		[Fact]
 		public void SettingsDialogEditsTheTechniqueAndTheProgram()
 		{
