@@ -64,13 +64,22 @@ namespace Experiment_Harness
 
 		/// <summary>
 		/// The data log is pathPrefix.txt and the details log pathPrefix_details.txt, both appended
-		/// to. The header follows the setting names on the first line of each run.
+		/// to, in a folder created here where it is missing. The header follows the setting names on
+		/// the first line of each run.
 		/// </summary>
 		public void SetLoggingParam(string pathPrefix, string header)
 		{
 			mDataLog = pathPrefix + ".txt";
 			mDetailsLog = pathPrefix + "_details.txt";
 			mHeader = header;
+			try
+			{
+				Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(mDataLog)));
+			}
+			catch (Exception e)
+			{
+				Stop(string.Format("Couldn't create the log folder for {0}: {1}", mDataLog, e.Message));
+			}
 		}
 
 		public void LogString(string line)
@@ -97,8 +106,6 @@ namespace Experiment_Harness
 				return;
 			try
 			{
-				string folder = Path.GetDirectoryName(Path.GetFullPath(path));
-				Directory.CreateDirectory(folder);
 				File.AppendAllText(path, line + Environment.NewLine);
 			}
 			catch (Exception e)
