@@ -30,6 +30,7 @@ namespace ELVIVIA
 				{
 					if (mCursorBitmap != null)
 					{
+						Size = mCursorBitmap.Size;
 						return;
 					}
 					try
@@ -107,6 +108,7 @@ namespace ELVIVIA
 				Color color = Color.FromArgb(255, 0, 255);
 				ia.SetColorKey(color, color);
 				g.DrawImage(mCursorBitmap, Rectangle, 0, 0, mCursorBitmap.Width, mCursorBitmap.Height, GraphicsUnit.Pixel, ia);
+				ia.Dispose();
 			}
 			else
 			{

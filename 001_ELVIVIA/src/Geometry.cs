@@ -26,6 +26,8 @@ namespace ELVIVIA
 				float distSq = (point - p).GetLengthSquared();
 				if (distSq < good)
 				{
+					bad = good;
+					P2 = P1;
 					good = distSq;
 					P1 = point;
 				}

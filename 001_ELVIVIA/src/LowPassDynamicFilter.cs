@@ -146,9 +146,9 @@ namespace ELVIVIA
       mLastTime = System.Environment.TickCount;
 
       double filteredX = mVelocityFilter.Apply(x);
-      // The speed measure is the absolute change of the smoothed position multiplied by the ticks
-      // elapsed since the last call.
-      mVelocity = Math.Abs((filteredX - mLastPositionForVelocity) * d);
+      // The speed measure is the absolute change of the smoothed position per second elapsed since
+      // the last call (at least one tick).
+      mVelocity = Math.Abs((filteredX - mLastPositionForVelocity) * 1000.0 / Math.Max(d, 1.0));
       mLastPositionForVelocity = filteredX;
 
       // If the LowPassDynamicFilter is off, just return the value.

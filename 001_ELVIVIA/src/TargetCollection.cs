@@ -13,7 +13,7 @@ namespace ELVIVIA
     /// </summary>
     public class TargetCollection: IEnumerable<Target>, IEnumerable, IDisposable
     {
-        private List<Target> mTargets;  // the targets
+        private List<Target> mTargets = new List<Target>();  // the targets
         private Target mSelectedTarget;  // the currently selected targets
         private Target mHighLightedTarget;  // the currently highlighted target
 
@@ -39,6 +39,9 @@ namespace ELVIVIA
                     }
                 }
                 mTargets = value;
+                mTargetByNameCache = null;
+                mSelectedTarget = null;
+                mHighLightedTarget = null;
             }
             get
             {
@@ -305,8 +308,8 @@ namespace ELVIVIA
             Vector2D barge = ( smallArea - gridExtents ) / 2;
             Vector2D randomOffset = new Vector2D( 10, 120 );
 
-            int rndBoundsX = (int)( barge.X - randomOffset.X );
-            int rndBoundsY = (int)( barge.Y - randomOffset.Y );
+            int rndBoundsX = Math.Max( (int)( barge.X - randomOffset.X ), 0 );
+            int rndBoundsY = Math.Max( (int)( barge.Y - randomOffset.Y ), 0 );
 
             Vector2D location;
             location = new Vector2D();
@@ -316,7 +319,7 @@ namespace ELVIVIA
             barge += location;
             barge.Y -= 40;
 
-            int highlightX = rnd.Next( 2, 5 );
+            int highlightX = rnd.Next( 2, 4 );
             Vector2D highlightLocation = new Vector2D( highlightX, 1 );
 
             for( int x = 0; x < grid.X; x++ )
@@ -380,6 +383,7 @@ namespace ELVIVIA
                     ++sizeindex;
                 }
             }
+            mTargetByNameCache = null;
         }
         public void Create(ColoredTarget[] targets)
         {
@@ -399,6 +403,7 @@ namespace ELVIVIA
                 ct = t;
                 mTargets.Add( ct );
             }
+            mTargetByNameCache = null;
         }
         public void CreateTest( string path )
         {
@@ -428,6 +433,7 @@ namespace ELVIVIA
             mTargets.Add( new ColoredTarget( new Point( 150, 120 ), new Size( 54, 24 ), Color.Gray, "button shaped" ) );
 
             mTargets.Add( new ImageTarget( new Point( 100, 100 ), "pin_red", path ) );
+            mTargetByNameCache = null;
 
         }
         public void ClearTargets()
@@ -440,6 +446,7 @@ namespace ELVIVIA
                 }
             }
             mTargets = new List<Target>();
+            mTargetByNameCache = null;
         }
         private static Color[] mColors = new Color[]{
                 Color.Red,

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -15,8 +16,13 @@ namespace Squish.Tests
 		[Fact]
 		public void SvgPathGivesItsPoints()
 		{
-			ArrayList points = SVG.ParsePathData("M10 20 l5 5 H40 v-10 m-5 0 L1.5 2 V8 h2 Z");
-			Assert.Equal(new[] { "10,20", "15,25", "40,25", "40,15", "35,15", "1.5,2", "1.5,8", "3.5,8" },
+			// Numbers that follow a command repeat it; a comma as the decimal separator reads them the same.
+			CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+			Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+			ArrayList points;
+			try { points = SVG.ParsePathData("M10 20 l5 5 5 5 H40 v-10 m-5 0 L1.5 2 3 4 V8 h2 Z"); }
+			finally { Thread.CurrentThread.CurrentCulture = culture; }
+			Assert.Equal(new[] { "10,20", "15,25", "20,30", "40,30", "40,20", "35,20", "1.5,2", "3,4", "3,8", "5,8" },
 				points.Cast<Vector2D>().Select(p => p.X + "," + p.Y));
 		}
 
@@ -29,6 +35,8 @@ namespace Squish.Tests
 			Assert.Equal(new Vector2F(20, 15), closest);
 			Assert.Equal((float)System.Math.Sqrt(50), Geometry.Distance(new Vector2F(5, 5), box, out closest), 3);
 			Assert.Equal(new Vector2F(10, 10), closest);
+			Assert.Equal(5, Geometry.Distance(new Vector2F(25, 19), box, out closest), 3); // nearest the last corner
+			Assert.Equal(new Vector2F(20, 19), closest);
 
 			Assert.Equal((float)System.Math.Sqrt(50), Geometry.DistanceToPoint(new Vector2F(0, 0), new Vector2F(10, 0), new Vector2F(15, 5), out closest), 3);
 			Assert.Equal(new Vector2F(10, 0), closest);
@@ -122,13 +130,18 @@ namespace Squish.Tests
 		public void TargetCollectionLayouts()
 		{
 			TargetCollection targets = new TargetCollection();
+			Assert.Null(targets.GetTargetByName("T"));
 			targets.Create1(new Vector2F(20, 20));
 			Assert.Equal("T", targets.Single().Name);
 			Assert.True(new Rectangle(0, 0, 240, 320).Contains(targets.Single().Rectangle));
 
-			targets.Create2(new Vector2D(20, 20));
-			Assert.Equal(9, targets.Count());
-			Assert.True(targets.Count(t => t.Name == "T") <= 1);
+			for (int size = 20; size < 60; size += 2) // seeded by the clock, so a new draw each time
+			{
+				targets.Create2(new Vector2D(size, size));
+				Assert.Equal(9, targets.Count());
+				Assert.Single(targets, t => t.Name == "T");
+				Thread.Sleep(16);
+			}
 
 			targets.CreateGrid();
 			Assert.Equal(12, targets.Count());
@@ -150,6 +163,22 @@ namespace Squish.Tests
 			Assert.True(targets.Remove(targets.GetTargetByName("3,3")));
 			Assert.False(targets.Remove("3,3"));
 			Assert.Equal(7, targets.Count());
+			Assert.NotNull(targets.GetTargetByName("1,2"));
+			targets.ClearTargets();
+			Assert.Null(targets.GetTargetByName("1,2"));
+		}
+
+		[Fact]
+		public void CursorTakesItsBitmapSizeEachTimeItIsShown()
+		{
+			Cursor cursor = new Cursor();
+			cursor.Size = new Size(20, 20);
+			cursor.UseBitmap = true; // no cursor2.png here: a blank bitmap of the size set
+			cursor.UseBitmap = false;
+			Assert.Equal(new Size(9, 9), cursor.Size);
+			cursor.UseBitmap = true;
+			Assert.Equal(new Size(20, 20), cursor.Size);
+			Assert.Equal(new Rectangle(-10, -10, 20, 20), cursor.Rectangle);
 		}
 
 		[Fact]
@@ -172,6 +201,16 @@ namespace Squish.Tests
 			double fastPart = fast.Apply(100.0) / 100.0;
 			Assert.InRange(slowPart, 1e-6, 0.999);
 			Assert.True(fastPart > slowPart);
+			// The speed is per time: the same move measured over a longer time is slower.
+			LowPassDynamicFilter quick = new LowPassDynamicFilter(1, 40, 10, 100);
+			LowPassDynamicFilter late = new LowPassDynamicFilter(1, 40, 10, 100);
+			quick.Apply(0.0);
+			late.Apply(0.0);
+			Thread.Sleep(10);
+			quick.Apply(10.0);
+			Thread.Sleep(50);
+			late.Apply(10.0);
+			Assert.True(quick.Velocity > late.Velocity);
 			slow.On = false;
 			Assert.Equal(7, slow.Apply(7.0));
 
