@@ -92,10 +92,15 @@ namespace ELVIVIA
 				hdcSrc, 0, 0, 0x00CC0020);
 		
 			// Save the newly created compatible bitmap to a file.
-			SaveImageAs(hBitmap, fileName, imageFormat);
-		
-			// Cleanup
-			Cleanup(hBitmap, hdcSrc, hdcDest);
+			try
+			{
+				SaveImageAs(hBitmap, fileName, imageFormat);
+			}
+			finally
+			{
+				// Cleanup
+				Cleanup(hBitmap, hdcSrc, hdcDest);
+			}
 		}
 	
 

@@ -101,7 +101,7 @@ namespace ELVIVIA
     /// replaces the list with a grid built from the given vectors and adds one 48 by 48 target. Any
     /// other number leaves mTargets as initialised and sets no background.
     /// </summary>
-    public Demo(string path, int layout)
+    public Demo(string path, int layout) : this()
     {
       // This must be set before any Background assignment, because the Background setter builds
       // the image path from it.

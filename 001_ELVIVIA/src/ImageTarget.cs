@@ -71,6 +71,7 @@ namespace ELVIVIA
 
                     imageAttributes.SetColorKey( transparentColor, transparentColor );
                     g.DrawImage( i, mRect, 0, 0, mRect.Width, mRect.Height, GraphicsUnit.Pixel, imageAttributes);
+                    imageAttributes.Dispose();
                 }
             }
         }

@@ -25,21 +25,25 @@ namespace ELVIVIA
         /// <returns>XML Document</returns>
 		public XmlDocument GetXMLDoc(string filename)
 		{
+			XmlTextReader xt = null;
 			try
 			{
-				XmlTextReader xt = new XmlTextReader(filename);
+				xt = new XmlTextReader(filename);
 				xt.XmlResolver = null;
 
 				XmlDocument doc = new XmlDocument();
                 doc.Load(xt);
 				Console.WriteLine("Loaded XML File: {0}", filename);
-                if (xt != null) xt.Close();
 				return doc;
 			}
 			catch
 			{
 				Console.WriteLine("Failed to load XML File: {0}", filename);
 				return null;
+			}
+			finally
+			{
+				if (xt != null) xt.Close();
 			}
 		}
 	}
