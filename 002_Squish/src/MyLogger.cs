@@ -108,7 +108,7 @@ namespace Squish
 
         public override void GetDetailsHeader(StringBuilder sb)
         {
-            base.GetHeader(sb);
+            base.GetDetailsHeader(sb);
 
             sb.Append(
                 String.Format(

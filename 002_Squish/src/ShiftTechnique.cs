@@ -38,6 +38,7 @@ namespace Squish {
 		private Pen mBluePen = new Pen(Color.Blue);
 		private MiniProgressBar mEscalationbar = new MiniProgressBar(Color.Blue, new Size(50,4), 0, 100);
 		private Brush mGreenBrush = new SolidBrush(Color.Green);
+		private Font mEscalationFont = new Font(FontFamily.GenericSansSerif, 12, FontStyle.Bold);
 
 		private	bool mAdaptDebugVisualization;
 		
@@ -70,7 +71,7 @@ namespace Squish {
 			get {
 				Vector2F v = mDefaultOffset;
 				v.Normalize();
-				return (float)(Math.Atan2(v.Y+1, v.X) * 180 / Math.PI);
+				return (float)(Math.Atan2(v.X, -v.Y) * 180 / Math.PI);
 			}
 			set {
 				double theta = value * Math.PI / 180;
@@ -104,6 +105,7 @@ namespace Squish {
 				Graphics gpp = Graphics.FromImage( img );
 				// draw ppcursor on pp backbuffer
 				mCursor.Draw( gpp );
+				gpp.Dispose();
 				// blit pp backbuffer onto screen
 				g.DrawImage( img, (int)mDefaultOffset.X, (int)mDefaultOffset.Y );
 				AddDirtyRectangle( new Rectangle( 0, 0, img.Width, img.Height ) ); // all of the view moved
@@ -330,7 +332,7 @@ namespace Squish {
 			                             (int)mFingerDiameter, (int)mFingerDiameter );
 			g.DrawEllipse( mGreenPen, r1 );
 			g.DrawString( mFingerDiameterAdjusted.ToString(), 
-			               new Font(FontFamily.GenericSansSerif, 12, FontStyle.Bold), 
+			               mEscalationFont, 
 			               mGreenBrush, 120 + mFingerDiameterAdjusted, 50 );
 			if( mFingerDiameter < mFingerDiameterAdjusted )
 				AddDirtyRectangle( r1 );

@@ -119,9 +119,10 @@ namespace Squish
 			InitializeComponent();
 
             // Load the users settings
+            System.IO.FileStream fs = null;
             try
             {
-                System.IO.FileStream fs = new FileStream(mConfigPath + "settings.xml", FileMode.Open);
+                fs = new FileStream(mConfigPath + "settings.xml", FileMode.Open);
                 XmlSerializer serializer = null;
                 serializer = new XmlSerializer(typeof(AppSettings));
                 Settings = (AppSettings)serializer.Deserialize(fs);
@@ -132,6 +133,8 @@ namespace Squish
                 if (exc.InnerException != null)
                     System.Diagnostics.Debug.WriteLine(exc.InnerException.ToString());
                 MessageBox.Show(string.Format("Couldn't load app settings: {0}", exc.Message));
+                if (fs != null)
+                    fs.Close();
                 Settings = new AppSettings();
             }
 
@@ -146,6 +149,7 @@ namespace Squish
                     System.Diagnostics.Debug.WriteLine(exc.InnerException.ToString());
                 MessageBox.Show(string.Format("Couldn't set background image: {0}", exc.Message));
                 Settings.ShowBackground = false;
+                mBackground = new Bitmap(Settings.DisplaySize.Width, Settings.DisplaySize.Height);
             }
 
 			mBackBuffer = new Bitmap( mBackground.Width, mBackground.Height, System.Drawing.Imaging.PixelFormat.Format24bppRgb );
@@ -453,6 +457,7 @@ namespace Squish
 				}
             }
             #endregion
+			mDirtyRectangles.Clear();
 			mTechnique.Draw(g, mBackBuffer);
 
             g.Dispose();
@@ -483,7 +488,7 @@ namespace Squish
                 Debug.WriteLine("UP");
                 mTargetSizeNum--;
                 if (mTargetSizeNum < 0)
-                    mTargetSizeNum = TaskDirections.Length;
+                    mTargetSizeNum = TargetSizes.Length - 1;
 
                 SetUpTask(TargetSizes[mTargetSizeNum % TargetSizes.Length],
                     TaskDirections[mTaskDirectionNum % TaskDirections.Length]);
@@ -501,7 +506,7 @@ namespace Squish
                 Debug.WriteLine("LEFT");
                 mTaskDirectionNum--;
                 if (mTaskDirectionNum < 0)
-                    mTaskDirectionNum = TaskDirections.Length;
+                    mTaskDirectionNum = TaskDirections.Length - 1;
 
                 SetUpTask(TargetSizes[mTargetSizeNum % TargetSizes.Length],
                     TaskDirections[mTaskDirectionNum % TaskDirections.Length]);
@@ -780,7 +785,7 @@ namespace Squish
 			mDemoApp = new Demo(mConfigPath, layout);
             mDemoApp.DirtyRectangleEvent += new DirtyRectangleHandler(UpdateDirtyRectangle);
 			mDemoApp.ShowBackground = Settings.ShowBackground;
-            if (mTechnique != null)
+            if (mTechnique != null && mAppMode == ApplicationMode.Demo)
             {
                 mTechnique.Targets = mDemoApp.TargetCollection;
             }

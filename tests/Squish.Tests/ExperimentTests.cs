@@ -66,6 +66,9 @@ namespace Squish.Tests
 			int condition = System.Array.IndexOf(columns, "Condition");
 			Assert.Equal(new[] { "0", "0", "0", "2" }, rows.Select(r => r[error]));
 			Assert.Equal(new[] { "Shift", "Shift", "Press", "Press" }, rows.Select(r => r[condition]));
+
+			string[] details = File.ReadAllLines("/My Documents/Shift Data/study_details.txt");
+			Assert.StartsWith("TimeStamp\tInputPosition\t", details.Last(l => l.Contains("InputPosition")));
 		}
 
 		static string TrialsFile(string xml)

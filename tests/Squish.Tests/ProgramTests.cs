@@ -24,6 +24,25 @@ namespace Squish.Tests
 		}
 
 		[Fact]
+		public void StartWithoutTheBackgroundSaysSoAndPaintsWhite()
+		{
+			string background = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Shift Config/background1.png");
+			File.Move(background, background + ".away");
+			try
+			{
+				using (App app = new App())
+				{
+					Assert.NotEmpty(app.Modals);
+					Assert.Equal(Color.FromArgb(255, 255, 255), app.Render().GetPixel(120, 160));
+				}
+			}
+			finally
+			{
+				File.Move(background + ".away", background);
+			}
+		}
+
+		[Fact]
 		public void SettingsDialogEditsTheTechniqueAndTheProgram()
 		{
 			using (App app = new App())
@@ -53,6 +72,7 @@ namespace Squish.Tests
 				try
 				{
 					((ShiftTechnique)SquishForm.mTechnique).OffsetLength = 80;
+					((ShiftTechnique)SquishForm.mTechnique).OffsetDirection = 90;
 					app.Settings.FrameRate = 20;
 					app.Toolbar("Save Settings");
 
@@ -62,6 +82,7 @@ namespace Squish.Tests
 					using (App again = new App())
 					{
 						Assert.Equal(80, ((ShiftTechnique)SquishForm.mTechnique).OffsetLength, 3);
+						Assert.Equal(90, ((ShiftTechnique)SquishForm.mTechnique).OffsetDirection, 3);
 						Assert.Equal(20, again.Settings.FrameRate);
 					}
 				}
