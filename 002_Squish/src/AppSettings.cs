@@ -280,7 +280,7 @@ namespace Squish
         #region Timer event handlers
         public void OnTick(object sender, EventArgs e)
         {
-            double fps = 1000.0 / (Environment.TickCount - mLastTime);
+            double fps = 1000.0 / Math.Max(Environment.TickCount - mLastTime, 1);
             this.mActualFrameRate = mActualFPSFilter.Apply(fps);
             mLastTime = Environment.TickCount;
 
@@ -326,6 +326,7 @@ namespace Squish
 
                 case TouchEvent.Up:
                     Vector2F p = this.mFilteredInputPosition;
+                    mDown = false;
                     
                     // Send the up to the technique.
                     if (SquishForm.mTechnique != null)

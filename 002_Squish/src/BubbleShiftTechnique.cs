@@ -45,6 +45,9 @@ namespace Squish
 				            GraphicsUnit.Pixel, imgAttributes ); 
 				AddDirtyRectangle( r );
 				AddDirtyRectangle( mCursor.Rectangle );
+				gg.Dispose();
+				ggg.Dispose();
+				imgAttributes.Dispose();
 			}
 			if( SquishForm.Settings.AllowDragging )
 				DrawDragHandle( g );

@@ -87,6 +87,8 @@ namespace Squish
         /// </summary>
         protected virtual void CreateOffsetDisplay()
         {
+            if (mShiftWidgetFrame != null)
+                mShiftWidgetFrame.Dispose();
             mShiftWidgetFrame = new Bitmap((int)mFrameRadius * 2, (int)mFrameRadius * 2);
             Graphics g = Graphics.FromImage((Image)mShiftWidgetFrame);
             //clear the surface with the color that is made transparent when displaying
@@ -97,6 +99,9 @@ namespace Squish
             g.DrawEllipse(pen, 0, 0, (int)(mFrameRadius * 2) - 1, (int)(mFrameRadius * 2) - 1);
             pen.Dispose();
             coloredBrush.Dispose();
+            g.Dispose();
+            if (mShiftedImage != null)
+                mShiftedImage.Dispose();
             mShiftedImage = new Bitmap(mShiftWidgetFrame.Width, mShiftWidgetFrame.Height);
         }
         /// <summary>
@@ -175,6 +180,9 @@ namespace Squish
                 andAttributes.SetColorKey(transparentColor, transparentColor);
                 g.DrawImage((Image)mShiftedImage, destRect, 0, 0, mShiftedImage.Width, mShiftedImage.Height, System.Drawing.GraphicsUnit.Pixel, andAttributes);
                 AddDirtyRectangle(destRect);
+                destinationGraphics.Dispose();
+                mShiftwidgetTempDarwingArea.Dispose();
+                andAttributes.Dispose();
 
                 //Draw little line indicating the direction
                 float DotMarginSize = 10;

@@ -170,6 +170,9 @@ namespace Squish
                     g.DrawImage((Image)mShiftedImage, destRect, 0, 0, mShiftedImage.Width, mShiftedImage.Height, System.Drawing.GraphicsUnit.Pixel, andAttributes);
                     AddDirtyRectangle(destRect);
                 }
+                destinationGraphics.Dispose();
+                mShiftwidgetTempDarwingArea.Dispose();
+                andAttributes.Dispose();
                  Vector2F cursorVector = new Vector2F(mCursor.Location.X, mCursor.Location.Y);
                   Vector2F displayCursor = new Vector2F(mCopyDisplayPosition.X, mCopyDisplayPosition.Y);
                   Vector2F shiftWidgetPosition = new Vector2F(mShiftWidgetPosition.X, mShiftWidgetPosition.Y);
