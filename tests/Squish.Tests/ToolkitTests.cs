@@ -201,6 +201,9 @@ namespace Squish.Tests
 			double fastPart = fast.Apply(100.0) / 100.0;
 			Assert.InRange(slowPart, 1e-6, 0.999);
 			Assert.True(fastPart > slowPart);
+			slow.On = false;
+			Assert.Equal(7, slow.Apply(7.0));
+
 			// The speed is per time: the same move measured over a longer time is slower.
 			LowPassDynamicFilter quick = new LowPassDynamicFilter(1, 40, 10, 100);
 			LowPassDynamicFilter late = new LowPassDynamicFilter(1, 40, 10, 100);
@@ -211,8 +214,6 @@ namespace Squish.Tests
 			Thread.Sleep(50);
 			late.Apply(10.0);
 			Assert.True(quick.Velocity > late.Velocity);
-			slow.On = false;
-			Assert.Equal(7, slow.Apply(7.0));
 
 			LogisticFunction curve = new LogisticFunction();
 			Assert.Equal(0.5, curve.Compute(0), 6);
