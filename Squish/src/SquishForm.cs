@@ -317,8 +317,8 @@ namespace Squish
                         Debug.WriteLine("Target Miss, Hit Wrong Target");
                         mErrorSound.Play();
                     }
-                    Random rndTargetSize = new Random();
-                    SetUpTask(TargetSizes[mTargetSizeNum % TargetSizes.Length], TaskDirections[rndTargetSize.Next(0, TargetSizes.Length)]);
+                    Random rndDirection = new Random();
+                    SetUpTask(TargetSizes[mTargetSizeNum % TargetSizes.Length], TaskDirections[rndDirection.Next(0, TaskDirections.Length)]);
                 }
 
                 Settings.ClearEventQueue();
@@ -843,7 +843,7 @@ namespace Squish
 					break;
 			}
 			VecDistTask.Normalize();
-			VecDistTask = VecDistTask * (float)mStartButtonDistance;
+			VecDistTask = VecDistTask * mStartButtonDistance;
 			#endregion
 
 			// Set up the target configuration and starting button
@@ -918,7 +918,7 @@ namespace Squish
 			base.EndTrial();
 		}
 
-		private void menuItem8_Click(object sender, EventArgs e)
+		private void menuItemExperiment_Click(object sender, EventArgs e)
 		{
 			mDemoApp = null;
 			mAppMode = ApplicationMode.Experiment;
@@ -942,7 +942,7 @@ namespace Squish
 			MyForm.FullScreen(this, true);
 		}
 
-        private void menuItem8_Click_1(object sender, EventArgs e)
+        private void menuItemTrials_Click(object sender, EventArgs e)
         {
             RedrawAll();
             mDemoApp = null;
@@ -951,7 +951,7 @@ namespace Squish
             SetModeMenuItems();
         }
 
-        private void menuItem10_Click(object sender, EventArgs e)
+        private void menuItemDemo_Click(object sender, EventArgs e)
         {
             mAppMode = ApplicationMode.Demo;
 			SetUpDemo(mLayout);
@@ -1010,13 +1010,13 @@ namespace Squish
             
         }
 
-        private void menuItem10_Click_1(object sender, EventArgs e)
+        private void menuItem10_Click(object sender, EventArgs e)
         {
             mLayout = 0;
             SetUpDemo(mLayout);
         }
 
-        private void menuItem8_Click_2(object sender, EventArgs e)
+        private void menuItem8_Click(object sender, EventArgs e)
         {
             mLayout = 1;
             SetUpDemo(mLayout);
@@ -1171,17 +1171,17 @@ namespace Squish
             // menuItemExperiment
             // 
             this.menuItemExperiment.Text = "Experiment";
-            this.menuItemExperiment.Click += new System.EventHandler(this.menuItem8_Click);
+            this.menuItemExperiment.Click += new System.EventHandler(this.menuItemExperiment_Click);
             // 
             // menuItemTrials
             // 
             this.menuItemTrials.Text = "Practice Trials";
-            this.menuItemTrials.Click += new System.EventHandler(this.menuItem8_Click_1);
+            this.menuItemTrials.Click += new System.EventHandler(this.menuItemTrials_Click);
             // 
             // menuItemDemo
             // 
             this.menuItemDemo.Text = "Demo";
-            this.menuItemDemo.Click += new System.EventHandler(this.menuItem10_Click);
+            this.menuItemDemo.Click += new System.EventHandler(this.menuItemDemo_Click);
             // 
             // menuItem7
             // 
@@ -1199,12 +1199,12 @@ namespace Squish
             // menuItem10
             // 
             this.menuItem10.Text = "0";
-            this.menuItem10.Click += new System.EventHandler(this.menuItem10_Click_1);
+            this.menuItem10.Click += new System.EventHandler(this.menuItem10_Click);
             // 
             // menuItem8
             // 
             this.menuItem8.Text = "1";
-            this.menuItem8.Click += new System.EventHandler(this.menuItem8_Click_2);
+            this.menuItem8.Click += new System.EventHandler(this.menuItem8_Click);
             // 
             // menuItem12
             // 
