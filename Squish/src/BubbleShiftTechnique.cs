@@ -16,23 +16,23 @@ namespace Squish
 		
 		public override void Draw( Graphics g, Bitmap img ) {
 			if( mActivated ) {
-				Graphics gg = Graphics.FromImage( img );
-				mCursor.Draw( gg );
+				Graphics destinationGraphics = Graphics.FromImage( img );
+				mCursor.Draw( destinationGraphics );
 
 				// crop pp backbuffer and copy into shift widget backbuffer
 				Rectangle r;
 				System.Drawing.Imaging.ImageAttributes imgAttributes = new System.Drawing.Imaging.ImageAttributes();	
-				Graphics ggg = Graphics.FromImage( mShiftedImage);
+				Graphics shiftWidgetDrawingArea = Graphics.FromImage( mShiftedImage);
 				r = new Rectangle(mShiftWidgetPosition.X - mShiftedImage.Width / 2, 
 				                  mShiftWidgetPosition.Y - mShiftedImage.Height / 2,
 				                  mShiftedImage.Width, mShiftedImage.Height );
-				ggg.DrawImage( img, 0, 0, r, GraphicsUnit.Pixel );
+				shiftWidgetDrawingArea.DrawImage( img, 0, 0, r, GraphicsUnit.Pixel );
 
 				// draw shift widget frame on its backbuffer
 				r = new Rectangle( 0, 0, mShiftWidgetFrame.Width, mShiftWidgetFrame.Height );	
 				Color tc = Color.FromArgb( 0, 255, 255 );
 				imgAttributes.SetColorKey( tc, tc );	
-				ggg.DrawImage( mShiftWidgetFrame, r, 0, 0, mShiftWidgetFrame.Width, mShiftWidgetFrame.Height,
+				shiftWidgetDrawingArea.DrawImage( mShiftWidgetFrame, r, 0, 0, mShiftWidgetFrame.Width, mShiftWidgetFrame.Height,
 						GraphicsUnit.Pixel, imgAttributes ); 
 
 				// blit shift widget backbuffer onto screen at shift widget position		
@@ -45,8 +45,8 @@ namespace Squish
 				            GraphicsUnit.Pixel, imgAttributes ); 
 				AddDirtyRectangle( r );
 				AddDirtyRectangle( mCursor.Rectangle );
-				gg.Dispose();
-				ggg.Dispose();
+				destinationGraphics.Dispose();
+				shiftWidgetDrawingArea.Dispose();
 				imgAttributes.Dispose();
 			}
 			if( SquishForm.Settings.AllowDragging )

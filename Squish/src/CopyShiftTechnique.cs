@@ -90,7 +90,7 @@ namespace Squish
             if (mShiftWidgetFrame != null)
                 mShiftWidgetFrame.Dispose();
             mShiftWidgetFrame = new Bitmap((int)mFrameRadius * 2, (int)mFrameRadius * 2);
-            Graphics g = Graphics.FromImage((Image)mShiftWidgetFrame);
+            Graphics g = Graphics.FromImage(mShiftWidgetFrame);
             //clear the surface with the color that is made transparent when displaying
             g.Clear(Color.FromArgb(0xFF, 0x00, 0xFF));
             SolidBrush coloredBrush = new SolidBrush(Color.FromArgb(0x00, 0xFF, 0xFF));
@@ -116,10 +116,10 @@ namespace Squish
             if (mActivated)
             {
 
-                Vector2F ShiftWidgetOrigin = new Vector2F(mShiftWidgetPosition.X, mShiftWidgetPosition.Y);
+                Vector2F ShiftWidgetOrigin = mShiftWidgetPosition;
                 //Move to are away from the border if needed
                 {
-                    Vector2F ShiftWidgetArea = new Vector2F(mInputPosition.X, mInputPosition.Y) - ShiftWidgetOrigin;
+                    Vector2F ShiftWidgetArea = mInputPosition - ShiftWidgetOrigin;
                     if (ShiftWidgetArea.GetLength() > 0)
                     {
                         float MoveDistance = (ShiftWidgetArea.GetLength() - FrameRadius +FrameMoveMargin);
@@ -128,8 +128,8 @@ namespace Squish
                             
                             ShiftWidgetArea.Normalize();
                             ShiftWidgetOrigin += MoveDistance * ShiftWidgetArea;
-                            mShiftWidgetPosition.X = (float)(int)ShiftWidgetOrigin.X;
-                            mShiftWidgetPosition.Y = (float)(int)ShiftWidgetOrigin.Y;
+                            mShiftWidgetPosition.X = (int)ShiftWidgetOrigin.X;
+                            mShiftWidgetPosition.Y = (int)ShiftWidgetOrigin.Y;
                             
                         }
                     }
@@ -139,7 +139,7 @@ namespace Squish
                
                
 
-                Graphics destinationGraphics = Graphics.FromImage((Image)img);
+                Graphics destinationGraphics = Graphics.FromImage(img);
                 mCursor.Draw(destinationGraphics);
 
                 Rectangle destRect, srcRect;
@@ -148,9 +148,9 @@ namespace Squish
                 andAttributes = new ImageAttributes();
                 //transparancy
                 Color transparentColor;
-                Graphics mShiftwidgetTempDarwingArea = Graphics.FromImage((Image)mShiftedImage);
+                Graphics shiftWidgetDrawingArea = Graphics.FromImage(mShiftedImage);
 
-                mShiftwidgetTempDarwingArea.Clear(Color.Gray);
+                shiftWidgetDrawingArea.Clear(Color.Gray);
                 //Move back to center of the area
                 destRect = new Rectangle((int)(mShiftWidgetPosition.X - mShiftedImage.Width / 2), (int)(mShiftWidgetPosition.Y - mShiftedImage.Height / 2), mShiftedImage.Width, mShiftedImage.Height);
                 Point modifiedSrcLeftCorner = new Point(0, 0);
@@ -165,23 +165,23 @@ namespace Squish
                 {
                     destRect.Width -= destRect.X - img.Width;
                 }
-                mShiftwidgetTempDarwingArea.DrawImage((Image)img, modifiedSrcLeftCorner.X, modifiedSrcLeftCorner.Y, destRect, GraphicsUnit.Pixel);
+                shiftWidgetDrawingArea.DrawImage(img, modifiedSrcLeftCorner.X, modifiedSrcLeftCorner.Y, destRect, GraphicsUnit.Pixel);
 
 
                 //draw the frame
                 srcRect = new Rectangle(0, 0, mShiftWidgetFrame.Width, mShiftWidgetFrame.Height);
                 transparentColor = Color.FromArgb(0x00, 0xFF, 0xFF);
                 andAttributes.SetColorKey(transparentColor, transparentColor);
-                mShiftwidgetTempDarwingArea.DrawImage((Image)mShiftWidgetFrame, srcRect, 0, 0, mShiftWidgetFrame.Width, mShiftWidgetFrame.Height, GraphicsUnit.Pixel, andAttributes);
+                shiftWidgetDrawingArea.DrawImage(mShiftWidgetFrame, srcRect, 0, 0, mShiftWidgetFrame.Width, mShiftWidgetFrame.Height, GraphicsUnit.Pixel, andAttributes);
 
                 //draw the content of the offset-window
                 destRect = new Rectangle((int)(mShiftWidgetPosition.X - mShiftedImage.Width / 2 + mAdjustedOffset.X), (int)(mShiftWidgetPosition.Y - mShiftedImage.Height / 2 + mAdjustedOffset.Y), mShiftedImage.Width, mShiftedImage.Height);
                 transparentColor = Color.FromArgb(0xFF, 0x00, 0xFF);
                 andAttributes.SetColorKey(transparentColor, transparentColor);
-                g.DrawImage((Image)mShiftedImage, destRect, 0, 0, mShiftedImage.Width, mShiftedImage.Height, System.Drawing.GraphicsUnit.Pixel, andAttributes);
+                g.DrawImage(mShiftedImage, destRect, 0, 0, mShiftedImage.Width, mShiftedImage.Height, System.Drawing.GraphicsUnit.Pixel, andAttributes);
                 AddDirtyRectangle(destRect);
                 destinationGraphics.Dispose();
-                mShiftwidgetTempDarwingArea.Dispose();
+                shiftWidgetDrawingArea.Dispose();
                 andAttributes.Dispose();
 
                 //Draw little line indicating the direction
@@ -237,7 +237,7 @@ namespace Squish
             Vector2F borderSizes = new Vector2F();
             borderSizes.Set(SquishForm.Settings.DisplaySize.Width - 2 * mFrameRadius, SquishForm.Settings.DisplaySize.Height - 2 * mFrameRadius);
 
-            Vector2F shiftWidgetPosition = new Vector2F((float)mShiftWidgetPosition.X, (float)mShiftWidgetPosition.Y);
+            Vector2F shiftWidgetPosition = mShiftWidgetPosition;
             shiftWidgetPosition.X -= mFrameRadius;
             shiftWidgetPosition.Y -= mFrameRadius;
 
@@ -254,7 +254,7 @@ namespace Squish
             if (offsetDisplayPosition.Y < 0)
             {
                 //smooth 
-                float adjustedRadius = mDefaultOffset.GetLength() * (float)System.Math.Min(1, -offsetDisplayPosition.Y / 20f) * 1.33f;
+                float adjustedRadius = mDefaultOffset.GetLength() * System.Math.Min(1, -offsetDisplayPosition.Y / 20f) * 1.33f;
                 Circle fixedDistance = new Circle(shiftWidgetPosition, adjustedRadius);
 
                 if (offsetDisplayPosition.X > adjustedRadius + (mTopRightEdge ? 0 : 20) && fixedDistance.FindIntersections(leftRightWall, ref intersectionParameterRay))

@@ -51,7 +51,7 @@ namespace Squish
             }
             else
             {
-                this.Distance += (float)(p - this.mLastPoint).GetLength();
+                this.Distance += (p - this.mLastPoint).GetLength();
                 this.mLastPoint =p;
             }
         }

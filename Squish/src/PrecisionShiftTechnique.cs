@@ -97,7 +97,7 @@ namespace Squish
 
 
 
-                Graphics destinationGraphics = Graphics.FromImage((Image)img);
+                Graphics destinationGraphics = Graphics.FromImage(img);
 
                 Rectangle destRect, srcRect;
                 ImageAttributes andAttributes;
@@ -105,9 +105,9 @@ namespace Squish
                 andAttributes = new ImageAttributes();
                 //transparancy
                 Color transparentColor;
-                Graphics mShiftwidgetTempDarwingArea = Graphics.FromImage((Image)mShiftedImage);
+                Graphics shiftWidgetDrawingArea = Graphics.FromImage(mShiftedImage);
 
-                mShiftwidgetTempDarwingArea.Clear(Color.Gray);
+                shiftWidgetDrawingArea.Clear(Color.Gray);
 
                 //Move back to center of the area
                 srcRect = new Rectangle((int)(mCopyDisplayPosition.X - mCopyAreaSize.X / 2.0),
@@ -132,7 +132,7 @@ namespace Squish
                 {
                     destRect.X = (int)(Math.Abs(srcRect.X) *ZoomFactor);
 
-                    srcRect.Width -= (int)(float)Math.Abs(srcRect.X);
+                    srcRect.Width -= Math.Abs(srcRect.X);
                     destRect.Width -= (int)(Math.Abs(srcRect.X) * ZoomFactor);
                     srcRect.X = 0;
                 }
@@ -141,24 +141,23 @@ namespace Squish
                     srcRect.Width -= srcRect.X - img.Width;
                 }
 
-                mShiftwidgetTempDarwingArea.DrawImage((Image)img, destRect, srcRect, GraphicsUnit.Pixel);
+                shiftWidgetDrawingArea.DrawImage(img, destRect, srcRect, GraphicsUnit.Pixel);
 
 
                 //draw the frame
                 destRect = new Rectangle(0, 0, mShiftWidgetFrame.Width, mShiftWidgetFrame.Height);
                 transparentColor = Color.FromArgb(0x00, 0xFF, 0xFF);
                 andAttributes.SetColorKey(transparentColor, transparentColor);
-                mShiftwidgetTempDarwingArea.DrawImage((Image)mShiftWidgetFrame, destRect, 0, 0, mShiftWidgetFrame.Width, mShiftWidgetFrame.Height, GraphicsUnit.Pixel, andAttributes);
+                shiftWidgetDrawingArea.DrawImage(mShiftWidgetFrame, destRect, 0, 0, mShiftWidgetFrame.Width, mShiftWidgetFrame.Height, GraphicsUnit.Pixel, andAttributes);
 
 
-                mCopyDisplayPosition = new Vector2F((float)mCopyDisplayPosition.X, (float)mCopyDisplayPosition.Y);
                 //draw the cursor
 
                 Vector2F displayCursorPosition = (mCursor.Location - mCopyDisplayPosition) * ZoomFactor;
                 displayCursorPosition = displayCursorPosition + mCopyAreaSize / 2 * ZoomFactor;
 
 
-                mCursor.Draw(mShiftwidgetTempDarwingArea, new Point((int)displayCursorPosition.X, (int)displayCursorPosition.Y));
+                mCursor.Draw(shiftWidgetDrawingArea, new Point((int)displayCursorPosition.X, (int)displayCursorPosition.Y));
                 mCursor.Draw(destinationGraphics);
 
                 //draw the content of the offset-window
@@ -167,19 +166,19 @@ namespace Squish
                         (int)(mShiftWidgetPosition.Y - mShiftedImage.Height / 2 + mAdjustedOffset.Y), mShiftedImage.Width, mShiftedImage.Height);
                     transparentColor = Color.FromArgb(0xFF, 0x00, 0xFF);
                     andAttributes.SetColorKey(transparentColor, transparentColor);
-                    g.DrawImage((Image)mShiftedImage, destRect, 0, 0, mShiftedImage.Width, mShiftedImage.Height, System.Drawing.GraphicsUnit.Pixel, andAttributes);
+                    g.DrawImage(mShiftedImage, destRect, 0, 0, mShiftedImage.Width, mShiftedImage.Height, System.Drawing.GraphicsUnit.Pixel, andAttributes);
                     AddDirtyRectangle(destRect);
                 }
                 destinationGraphics.Dispose();
-                mShiftwidgetTempDarwingArea.Dispose();
+                shiftWidgetDrawingArea.Dispose();
                 andAttributes.Dispose();
-                 Vector2F cursorVector = new Vector2F(mCursor.Location.X, mCursor.Location.Y);
-                  Vector2F displayCursor = new Vector2F(mCopyDisplayPosition.X, mCopyDisplayPosition.Y);
-                  Vector2F shiftWidgetPosition = new Vector2F(mShiftWidgetPosition.X, mShiftWidgetPosition.Y);
+                 Vector2F cursorVector = mCursor.Location;
+                  Vector2F displayCursor = mCopyDisplayPosition;
+                  Vector2F shiftWidgetPosition = mShiftWidgetPosition;
                 //draw offset-path from the cursor
            
 
-                displayCursorPosition = shiftWidgetPosition + mAdjustedOffset + (new  Vector2F(mCursor.Location.X, mCursor.Location.Y) - displayCursor) * ZoomFactor;
+                displayCursorPosition = shiftWidgetPosition + mAdjustedOffset + (mCursor.Location - displayCursor) * ZoomFactor;
                 Vector2F Dir = displayCursorPosition - cursorVector;
                 float CursorRadius = mCursor.Size.Width / 2f;
                 if (Dir.GetLengthSquared() > 0)

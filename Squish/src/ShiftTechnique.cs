@@ -96,7 +96,7 @@ namespace Squish {
 		public override void OnTick( Vector2F p ) {
 			base.OnTick( p );
 
-			if( mDown && !mActivated && (bool)Escalate() )
+			if( mDown && !mActivated && Escalate() )
 				Activate();
 		}
 		
@@ -132,7 +132,7 @@ namespace Squish {
 			if( mAdaptEscalation )
 				AdaptToEscalation();
 			base.OnTechUp( p );
-			if(( mActivated ))
+			if( mActivated )
 				DeActivate();
 		}
 
@@ -264,9 +264,8 @@ namespace Squish {
 				
 				// l is in interval [0..1] relative to two finger diameters, scale by dwell amplitude
 				mAmbiguityHesitationThreshold = (long)( l * 3 * mEscalationHesitationTime );
-				string msg = " tsize: " + min +  " fdiam: " + mFingerDiameterAdjusted + "  l: " + l + "  dwell: " + mAmbiguityHesitationThreshold;
-				Debug.WriteLine(msg);
-				mEscalationbar.Max = (float)mAmbiguityHesitationThreshold;
+				Debug.WriteLine(" tsize: " + min +  " fdiam: " + mFingerDiameterAdjusted + "  l: " + l + "  dwell: " + mAmbiguityHesitationThreshold);
+				mEscalationbar.Max = mAmbiguityHesitationThreshold;
 				mEscalationbar.Location = ELVIVIA.Sharp3D.Vector2FToPoint( mInputPosition + new Vector2F( mFingerDiameterAdjusted, -mFingerDiameterAdjusted ) );
 				mEscalationStartTime = Environment.TickCount;
 			}
@@ -311,11 +310,10 @@ namespace Squish {
 				
 				// l is in interval [0..1] relative to two finger diameters, scale by dwell amplitude
 				mAmbiguityHesitationThreshold = (long)( l * 3 * mEscalationHesitationTime );
-				mEscalationbar.Max = (float)mAmbiguityHesitationThreshold;
+				mEscalationbar.Max = mAmbiguityHesitationThreshold;
 				mEscalationbar.Location = ELVIVIA.Sharp3D.Vector2FToPoint( mInputPosition + new Vector2F( mFingerDiameterAdjusted, -mFingerDiameterAdjusted ) );
 				
-				string msg = " tsize: " + smallest +  " fdiam: " + mFingerDiameterAdjusted + "  l: " + l + "  dwell: " + mAmbiguityHesitationThreshold;
-				Debug.WriteLine(msg);
+				Debug.WriteLine(" tsize: " + smallest +  " fdiam: " + mFingerDiameterAdjusted + "  l: " + l + "  dwell: " + mAmbiguityHesitationThreshold);
 				
 				// escalate on dwell
 				mEscalationStartTime = Environment.TickCount;
@@ -333,7 +331,7 @@ namespace Squish {
 			g.DrawEllipse( mGreenPen, r1 );
 			g.DrawString( mFingerDiameterAdjusted.ToString(), 
 			               mEscalationFont, 
-			               mGreenBrush, 120 + mFingerDiameterAdjusted, 50 );
+			               mGreenBrush, p.X + mFingerDiameterAdjusted, p.Y );
 			if( mFingerDiameter < mFingerDiameterAdjusted )
 				AddDirtyRectangle( r1 );
 			else

@@ -227,7 +227,7 @@ namespace Squish {
 
             // Bookmark
             if (ELVIVIA.ExperimentForm.Log != null) {
-                ((MyLogger)ELVIVIA.ExperimentForm.Log).AddUpDistance(new Vector2F(mFilteredInputPosition.X, mFilteredInputPosition.Y));
+                ((MyLogger)ELVIVIA.ExperimentForm.Log).AddUpDistance(mFilteredInputPosition);
 
                 ((MyLogger)ELVIVIA.ExperimentForm.Log).PointUp = mCursor.LocationPoint;
             }
