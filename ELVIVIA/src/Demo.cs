@@ -135,9 +135,9 @@ namespace ELVIVIA
           {
             // Grid of targets
             mTargets.ClearTargets();
-            mTargets.Targets = (TargetCollection.CreateGrid(
+            mTargets.Targets = TargetCollection.CreateGrid(
                 new Vector2D(8, 8), new Vector2D(3, 3), new Vector2D(2, 2),
-                new Vector2D(70, 110)));
+                new Vector2D(70, 110));
 
             ColoredTarget t = new ColoredTarget(new Point(150, 110), new Size(48, 48), Color.Red, "T");
             mTargets.Add(t);
@@ -393,8 +393,8 @@ namespace ELVIVIA
         // width and height (the insurance factor).
         Rectangle r = new Rectangle();
         // For example, a=(5,10) and b=(2,20) give X=1, Y=9, Width=5 and Height=12.
-        r.X = (int)Math.Min(a.X, b.X) - 1;
-        r.Y = (int)Math.Min(a.Y, b.Y) - 1;
+        r.X = Math.Min(a.X, b.X) - 1;
+        r.Y = Math.Min(a.Y, b.Y) - 1;
         r.Width = Math.Max(a.X, b.X) - Math.Min(a.X, b.X) + 2;
         r.Height = Math.Max(a.Y, b.Y) - Math.Min(a.Y, b.Y) + 2;
         DirtyRectangleEvent(r);
@@ -406,11 +406,11 @@ namespace ELVIVIA
     /// copied to the same place, or a white fill. Then all targets, and the handle when it is
     /// shown, are drawn over the whole surface.
     /// </summary>
-    public void OnPaint(Graphics g, Stack<Rectangle> mDirtyRectangles)
+    public void OnPaint(Graphics g, Stack<Rectangle> dirtyRectangles)
     {
-      while (mDirtyRectangles.Count > 0)
+      while (dirtyRectangles.Count > 0)
       {
-        Rectangle r = mDirtyRectangles.Pop();
+        Rectangle r = dirtyRectangles.Pop();
 
         if (ShowBackground)
           g.DrawImage(mBackground, r.X, r.Y, r, GraphicsUnit.Pixel);

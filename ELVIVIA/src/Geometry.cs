@@ -37,8 +37,7 @@ namespace ELVIVIA
 					P2 = point;
 				}
 			}
-			float dist = DistanceToPoint(P1, P2, p, out closestPt);
-			return dist;
+			return DistanceToPoint(P1, P2, p, out closestPt);
 		}
 
 		public static float DistanceToPoint(Vector2F A, Vector2F B, Vector2F C, out Vector2F ptClose)
@@ -99,7 +98,7 @@ namespace ELVIVIA
 			else // overlap, thus choose midway between rect points
 			{
 				// have to calc in temp b/c of bug for pt1Close.X = pt2Close.X = ....
-				float v = (float)((System.Math.Max(TL2.X, TL1.X) + System.Math.Min(BR2.X, BR1.X))/2);
+				float v = (System.Math.Max(TL2.X, TL1.X) + System.Math.Min(BR2.X, BR1.X))/2;
 				pt2Close.X = v;
 				pt1Close.X = v;
 			}
@@ -116,7 +115,7 @@ namespace ELVIVIA
 			else // overlap, thus choose midway between rect points
 			{
 				// have to calc in temp b/c of bug for pt1Close.Y = pt2Close.Y = ....
-				float v = (float)((System.Math.Max(TL2.Y, TL1.Y) + System.Math.Min(BR2.Y, BR1.Y))/2);
+				float v = (System.Math.Max(TL2.Y, TL1.Y) + System.Math.Min(BR2.Y, BR1.Y))/2;
 				pt2Close.Y = v;
 				pt1Close.Y = v;
 			}
@@ -128,7 +127,7 @@ namespace ELVIVIA
 				// compute intersection
 				Vector2F overTL = new Vector2F(System.Math.Max(TL1.X, TL2.X), System.Math.Max(TL1.Y, TL2.Y));
 				Vector2F overBR = new Vector2F(System.Math.Min(BR1.X, BR2.X), System.Math.Min(BR1.Y, BR2.Y));
-				RectangleF over = new RectangleF((float)overTL.X, (float)overTL.Y, (float)(overBR.X-overTL.X), (float)(overBR.Y-overTL.Y));
+				RectangleF over = new RectangleF(overTL.X, overTL.Y, overBR.X-overTL.X, overBR.Y-overTL.Y);
 
 				Vector2F area1 = new Vector2F(el1.Width, el1.Height);
 				Vector2F area2 = new Vector2F(el2.Width, el2.Height);

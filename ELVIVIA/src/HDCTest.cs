@@ -28,16 +28,16 @@ namespace ELVIVIA
 
 		private void GetHdcForGDI1(PaintEventArgs e)
 		{
-			Pen qpen = new Pen(Color.Red, 1.0f);
+			Pen pen = new Pen(Color.Red, 1.0f);
 			// We need a GDI HDC in order to use the Rectangle function.
 			// While it is held, no other managed graphics functions
 			// may be used on the Graphics object, so it is released
 			// again right after drawing.
-			e.Graphics.DrawRectangle(qpen, 10, 10, 100, 50);
+			e.Graphics.DrawRectangle(pen, 10, 10, 100, 50);
 			
-			IntPtr GDC = e.Graphics.GetHdc();
-			GDI.Rectangle(GDC, 10, 0, 110, 120);
-			e.Graphics.ReleaseHdc(GDC);
+			IntPtr hdc = e.Graphics.GetHdc();
+			GDI.Rectangle(hdc, 10, 0, 110, 120);
+			e.Graphics.ReleaseHdc(hdc);
 		}
 
 		public void Test()

@@ -126,7 +126,7 @@ namespace ELVIVIA
     {
       // For example, a low cutoff of 1 and a high cutoff of 10 give 1 + 0.15·9 = 2.35 for the
       // inner filter.
-      mVelocityFilter.CutoffFrequency = mCutoffFrequency + (0.15 * ((double)(mCutoffFrequencyHigh) - (double)(mCutoffFrequency)));
+      mVelocityFilter.CutoffFrequency = mCutoffFrequency + (0.15 * (mCutoffFrequencyHigh - mCutoffFrequency));
     }
 
     public float Apply(float newValue) { return (float)Apply((double)newValue); }

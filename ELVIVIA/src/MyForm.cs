@@ -27,12 +27,11 @@ namespace ELVIVIA
         f.ControlBox = false;
         mMainMenu = f.Menu;
         f.Menu = null;
-        foreach (Object o in f.Controls)
+        foreach (Control c in f.Controls)
         {
-          Control c = (Control)o;
           if (c is StatusBar)
           {
-            (c as StatusBar).Visible = false;
+            c.Visible = false;
           }
           if (c is ToolBar)
           {
@@ -51,12 +50,11 @@ namespace ELVIVIA
         f.FormBorderStyle = mFormBorderStyle;
         f.ControlBox = true;
         f.Menu = mMainMenu;
-        foreach (Object o in f.Controls)
+        foreach (Control c in f.Controls)
         {
-          Control c = (Control)o;
           if (c is StatusBar)
           {
-            (c as StatusBar).Visible = true;
+            c.Visible = true;
           }
         }
         f.Controls.Add(mToolBar);

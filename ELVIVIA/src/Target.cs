@@ -158,7 +158,7 @@ namespace ELVIVIA
         {
             get
             {
-                return new RectangleF( (float)mRect.X, (float)mRect.Y, (float)mRect.Width, (float)mRect.Height );
+                return new RectangleF( mRect.X, mRect.Y, mRect.Width, mRect.Height );
             }
         }
         /// <summary>
@@ -196,7 +196,7 @@ namespace ELVIVIA
         {
             get
             {
-                return new Vector2F( (float)mRect.Width, (float)mRect.Height );
+                return new Vector2F( mRect.Width, mRect.Height );
             }
         }
         /// <summary>

@@ -303,21 +303,20 @@ namespace ELVIVIA
             Vector2D gridExtents = new Vector2D( ( size + padding ).X * grid.X, ( size + padding ).Y * grid.Y );
             gridExtents -= padding;
 
-            Vector2D smallArea = new Vector2D( 240, 320 );
+            Vector2D windowSize = new Vector2D( 240, 320 );
 
-            Vector2D barge = ( smallArea - gridExtents ) / 2;
+            Vector2D startLocation = ( windowSize - gridExtents ) / 2;
             Vector2D randomOffset = new Vector2D( 10, 120 );
 
-            int rndBoundsX = Math.Max( (int)( barge.X - randomOffset.X ), 0 );
-            int rndBoundsY = Math.Max( (int)( barge.Y - randomOffset.Y ), 0 );
+            int rndBoundsX = Math.Max( (int)( startLocation.X - randomOffset.X ), 0 );
+            int rndBoundsY = Math.Max( (int)( startLocation.Y - randomOffset.Y ), 0 );
 
-            Vector2D location;
-            location = new Vector2D();
+            Vector2D location = new Vector2D();
             location.X = rnd.Next( -rndBoundsX, rndBoundsX );
             location.Y = rnd.Next( -rndBoundsY, rndBoundsY );
 
-            barge += location;
-            barge.Y -= 40;
+            startLocation += location;
+            startLocation.Y -= 40;
 
             int highlightX = rnd.Next( 2, 4 );
             Vector2D highlightLocation = new Vector2D( highlightX, 1 );
@@ -326,7 +325,7 @@ namespace ELVIVIA
             {
                 for( int y = 0; y < grid.Y; y++ )
                 {
-                    Vector2D loc = barge + new Vector2D( ( size + padding ).X * x, ( size + padding ).Y * y );
+                    Vector2D loc = startLocation + new Vector2D( ( size + padding ).X * x, ( size + padding ).Y * y );
                     ColoredTarget t = new ColoredTarget();
                     t.Location = new Point( (int)loc.X, (int)loc.Y );
                     t.Size = new Size( (int)size.X, (int)size.Y );
@@ -396,12 +395,9 @@ namespace ELVIVIA
             }
             mTargets = new List<Target>();
 
-            ColoredTarget ct;
-
             foreach( ColoredTarget t in targets )
             {
-                ct = t;
-                mTargets.Add( ct );
+                mTargets.Add( t );
             }
             mTargetByNameCache = null;
         }
